@@ -44,6 +44,7 @@ namespace ultramarinview
             this.öffnenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.vorherigeDateiImVerzeichnisToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.nächsteDateiImVerzeichnisToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.eigenschaftenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.beendenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ansichtToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.vergrößernToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -226,6 +227,7 @@ namespace ultramarinview
             this.öffnenToolStripMenuItem,
             this.vorherigeDateiImVerzeichnisToolStripMenuItem,
             this.nächsteDateiImVerzeichnisToolStripMenuItem,
+            this.eigenschaftenToolStripMenuItem,
             this.beendenToolStripMenuItem});
             this.dateiToolStripMenuItem.Name = "dateiToolStripMenuItem";
             this.dateiToolStripMenuItem.Size = new System.Drawing.Size(46, 20);
@@ -251,6 +253,13 @@ namespace ultramarinview
             this.nächsteDateiImVerzeichnisToolStripMenuItem.Size = new System.Drawing.Size(232, 22);
             this.nächsteDateiImVerzeichnisToolStripMenuItem.Text = "Nächste Datei im Verzeichnis";
             this.nächsteDateiImVerzeichnisToolStripMenuItem.Click += new System.EventHandler(this.NextDocToolStripMenuItem_Click);
+            // 
+            // eigenschaftenToolStripMenuItem
+            // 
+            this.eigenschaftenToolStripMenuItem.Name = "eigenschaftenToolStripMenuItem";
+            this.eigenschaftenToolStripMenuItem.Size = new System.Drawing.Size(232, 22);
+            this.eigenschaftenToolStripMenuItem.Text = "Eigenschaften";
+            this.eigenschaftenToolStripMenuItem.Click += new System.EventHandler(this.eigenschaftenToolStripMenuItem_Click);
             // 
             // beendenToolStripMenuItem
             // 
@@ -419,6 +428,7 @@ namespace ultramarinview
         private System.Windows.Forms.ToolStripButton toolStripButton3_Next;
         private System.Windows.Forms.ToolStripMenuItem vorherigeDateiImVerzeichnisToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem nächsteDateiImVerzeichnisToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem eigenschaftenToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem ansichtToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem vergrößernToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem verkleinernToolStripMenuItem;

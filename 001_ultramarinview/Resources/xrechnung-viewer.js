@@ -1,0 +1,1 @@
+/* Die Rechnungsseite ruft kein Skript auf. */
