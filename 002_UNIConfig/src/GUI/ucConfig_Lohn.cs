@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using UNI_Config.BO;
-using UNI_Config.DAL;
 using System.Drawing;
 using UNI_Config.Properties;
 using System.ComponentModel;
@@ -55,7 +54,7 @@ namespace UNI_Config.GUI
         {
             // Ignores TextChanged raised while the boxes are filled from Config.
             if (loading) return;
-            if (Config == null) Config = new cfg_Lohn();
+            if (Config == null) config = new cfg_Lohn();
 
             Config.Program_Path = this.tbProgPath.Text;
             Config.Database_Path = this.tbDbPath.Text;
