@@ -302,7 +302,6 @@ namespace UNI_Config.GUI
             // 
             // epMain
             // 
-            this.epMain.BlinkRate = 0;
             this.epMain.BlinkStyle = System.Windows.Forms.ErrorBlinkStyle.NeverBlink;
             this.epMain.ContainerControl = this;
             // 
