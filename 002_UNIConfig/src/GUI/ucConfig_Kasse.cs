@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using UNI_Config.BO;
-using UNI_Config.DAL;
 using UNI_Config.Properties;
 using System.Drawing;
 using System.ComponentModel;
