@@ -10,7 +10,7 @@ namespace UNI.Tests
 {
     public class ViewerTests : IDisposable
     {
-        internal const string Ubl =
+        private const string Ubl =
             "<Invoice xmlns='urn:oasis:names:specification:ubl:schema:xsd:Invoice-2' xmlns:cac='urn:oasis:names:specification:ubl:schema:xsd:CommonAggregateComponents-2' xmlns:cbc='urn:oasis:names:specification:ubl:schema:xsd:CommonBasicComponents-2'>" +
             "<cbc:ID>UBL-4711</cbc:ID><cbc:IssueDate>2024-03-05</cbc:IssueDate><cbc:DocumentCurrencyCode>EUR</cbc:DocumentCurrencyCode><cbc:BuyerReference>04011000-1234512345-06</cbc:BuyerReference>" +
             "<cac:AccountingSupplierParty><cac:Party><cac:PostalAddress><cbc:StreetName>Hafenstr. 3</cbc:StreetName><cbc:CityName>Kiel</cbc:CityName><cbc:PostalZone>24103</cbc:PostalZone><cac:Country><cbc:IdentificationCode>DE</cbc:IdentificationCode></cac:Country></cac:PostalAddress><cac:PartyLegalEntity><cbc:RegistrationName>Blau Handel GmbH</cbc:RegistrationName></cac:PartyLegalEntity></cac:Party></cac:AccountingSupplierParty>" +
@@ -19,7 +19,7 @@ namespace UNI.Tests
             "<cac:LegalMonetaryTotal><cbc:TaxExclusiveAmount currencyID='EUR'>100.00</cbc:TaxExclusiveAmount><cbc:PayableAmount currencyID='EUR'>119.00</cbc:PayableAmount></cac:LegalMonetaryTotal>" +
             "<cac:InvoiceLine><cbc:ID>1</cbc:ID><cbc:InvoicedQuantity unitCode='HUR'>4</cbc:InvoicedQuantity><cbc:LineExtensionAmount currencyID='EUR'>100.00</cbc:LineExtensionAmount><cac:Item><cbc:Name>Wartung Heizung</cbc:Name></cac:Item><cac:Price><cbc:PriceAmount currencyID='EUR'>25.00</cbc:PriceAmount></cac:Price></cac:InvoiceLine></Invoice>";
 
-        internal const string Cii =
+        private const string Cii =
             "<rsm:CrossIndustryInvoice xmlns:rsm='urn:un:unece:uncefact:data:standard:CrossIndustryInvoice:100' xmlns:ram='urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100' xmlns:udt='urn:un:unece:uncefact:data:standard:UnqualifiedDataType:100'>" +
             "<rsm:ExchangedDocument><ram:ID>CII-0815</ram:ID><ram:IssueDateTime><udt:DateTimeString format='102'>20231224</udt:DateTimeString></ram:IssueDateTime></rsm:ExchangedDocument>" +
             "<rsm:SupplyChainTradeTransaction><ram:IncludedSupplyChainTradeLineItem><ram:SpecifiedTradeProduct><ram:Name>Dachrinne</ram:Name></ram:SpecifiedTradeProduct>" +
