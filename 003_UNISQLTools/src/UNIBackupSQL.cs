@@ -107,12 +107,13 @@ namespace UNISQLTools
                 // Database name and target file are passed as parameters, not spliced into the
                 // text, so their values never become part of the SQL statement.
                 string strSql = "BACKUP DATABASE @DbName TO DISK = @BackupFile";
-                // The connection opened here is never closed or disposed in this method.
-                var conn = CreateConnection(ServerInstanz, Port, Username, Passwort);
-                SqlCommand cmd = new SqlCommand(strSql, conn);
-                cmd.Parameters.AddWithValue("@DbName", DbName);
-                cmd.Parameters.AddWithValue("@BackupFile", bkFileName);
-                cmd.ExecuteNonQuery();
+                using (var conn = CreateConnection(ServerInstanz, Port, Username, Passwort))
+                {
+                    SqlCommand cmd = new SqlCommand(strSql, conn);
+                    cmd.Parameters.AddWithValue("@DbName", DbName);
+                    cmd.Parameters.AddWithValue("@BackupFile", bkFileName);
+                    cmd.ExecuteNonQuery();
+                }
                 ret = true;
             }
             catch (Exception e)
@@ -123,8 +124,8 @@ namespace UNISQLTools
         }
         public Boolean RestoreDatabase(string BackupFileName)
         {
-            const Boolean ret = true;
-            // Without a stored configuration no restore is attempted, yet true is returned.
+            const Boolean ret = false;
+            // Without a stored configuration no restore is attempted and false is returned.
             UNI_Config.BO.cfg_Fibu cfg = UNI_Config.main.getInstance().LoadConfigFibu();
             if (cfg != null)
             {
@@ -151,12 +152,13 @@ namespace UNISQLTools
                 // WITH RECOVERY brings the database online after the restore, so no further log
                 // backups can be applied to it.
                 string strSql = "RESTORE DATABASE @DbName FROM DISK = @BackupFile WITH RECOVERY";
-                // The connection opened here is never closed or disposed in this method.
-                var conn = CreateConnection(ServerInstanz, Port, Username, Passwort);
-                SqlCommand cmd = new SqlCommand(strSql, conn);
-                cmd.Parameters.AddWithValue("@DbName", DbName);
-                cmd.Parameters.AddWithValue("@BackupFile", BackupFileName);
-                cmd.ExecuteNonQuery();
+                using (var conn = CreateConnection(ServerInstanz, Port, Username, Passwort))
+                {
+                    SqlCommand cmd = new SqlCommand(strSql, conn);
+                    cmd.Parameters.AddWithValue("@DbName", DbName);
+                    cmd.Parameters.AddWithValue("@BackupFile", BackupFileName);
+                    cmd.ExecuteNonQuery();
+                }
                 // Success is reported only when ExecuteNonQuery returns without an exception.
                 ret = true;
             }

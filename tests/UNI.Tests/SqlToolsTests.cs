@@ -77,7 +77,7 @@ namespace UNI.Tests
         {
             main.getInstance().ConfigFolder = Path.Combine(dir, "empty");
             Assert.False(new UNIBackupSQL().BackupDatabase());
-            Assert.True(new UNIBackupSQL().RestoreDatabase("Fibu.bak"));
+            Assert.False(new UNIBackupSQL().RestoreDatabase("Fibu.bak"));
             Assert.Empty(Directory.GetFiles(backups));
         }
 
