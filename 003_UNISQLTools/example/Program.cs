@@ -11,7 +11,7 @@ namespace UNISQLToolsExample
     {
         static int Main(string[] args)
         {
-            if (args.Length < 2 || (args[1] == "restore" && args.Length < 3))
+            if (args.Length < 2 || (args[1] != "backup" && args[1] != "restore") || (args[1] == "restore" && args.Length < 3))
             {
                 Console.Error.WriteLine("usage: UNISQLToolsExample <settings folder> backup | restore <backup file>");
                 return 2;
