@@ -12,10 +12,10 @@ namespace SqlServerStandIn
 {
     public class Server
     {
-        private const byte SqlBatch = 0x01, Rpc = 0x03, Reply = 0x04, Attention = 0x06, Login7 = 0x10, PreLogin = 0x12;
-        private const byte TokenError = 0xAA, TokenInfo = 0xAB, TokenLoginAck = 0xAD, TokenEnvChange = 0xE3, TokenReturnStatus = 0x79;
+        private const byte Rpc = 0x03, Reply = 0x04, Login7 = 0x10, PreLogin = 0x12;
+        private const byte TokenError = 0xAA, TokenLoginAck = 0xAD, TokenEnvChange = 0xE3, TokenReturnStatus = 0x79;
         private const byte TokenDone = 0xFD, TokenDoneProc = 0xFE;
-        private const ushort DoneError = 0x02, DoneAttention = 0x20;
+        private const ushort DoneError = 0x02;
         private const int PacketSize = 4096;
 
         private readonly TcpListener listener;
@@ -73,8 +73,6 @@ namespace SqlServerStandIn
                             case PreLogin: reply = PreLoginReply(); break;
                             case Login7: keepOpen = Login(message, reply); break;
                             case Rpc: RunRpc(message, reply); break;
-                            case SqlBatch: Run(Encoding.Unicode.GetString(message, HeadersLength(message), message.Length - HeadersLength(message)), new Dictionary<string, string>(), reply, TokenDone); break;
-                            case Attention: reply.Done(TokenDone, DoneAttention); break;
                             default: return;
                         }
                         Send(stream, reply.ToArray());
@@ -168,7 +166,7 @@ namespace SqlServerStandIn
             }
             if (loginUser != user || Encoding.Unicode.GetString(secret) != password)
             {
-                reply.Message(TokenError, 18456, 1, 14, "Login failed for user '" + loginUser + "'.");
+                reply.Error(18456, 1, 14, "Login failed for user '" + loginUser + "'.");
                 reply.Done(TokenDone, DoneError);
                 return false;
             }
@@ -182,146 +180,80 @@ namespace SqlServerStandIn
             return true;
         }
 
-        private static int HeadersLength(byte[] message)
-        {
-            return BitConverter.ToInt32(message, 0);
-        }
-
+        /// <summary>
+        /// Runs the sp_executesql call that UNIBackupSQL sends: the statement, the parameter
+        /// declarations, then @DbName and @BackupFile, all NVARCHAR. Anything else ends the
+        /// connection.
+        /// </summary>
         private void RunRpc(byte[] rpc, Tokens reply)
         {
-            int pos = HeadersLength(rpc);
-            int procId = -1;
-            if (U16(rpc, pos) == 0xFFFF)
-            {
-                procId = U16(rpc, pos + 2);
-                pos += 4;
-            }
-            else
-            {
-                pos += 2 + U16(rpc, pos) * 2;
-            }
-            pos += 2;
-            List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
+            int pos = BitConverter.ToInt32(rpc, 0);
+            if (U16(rpc, pos) != 0xFFFF || U16(rpc, pos + 2) != 10)
+                throw new IOException("only sp_executesql is served");
+            pos += 6;
+            List<string> values = new List<string>();
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
             while (pos < rpc.Length)
             {
                 string name = Encoding.Unicode.GetString(rpc, pos + 1, rpc[pos] * 2);
                 pos += 1 + rpc[pos] * 2 + 1;
-                parameters.Add(new KeyValuePair<string, string>(name, ReadValue(rpc, ref pos)));
+                if (rpc[pos] != 0xE7)
+                    throw new IOException("parameter type 0x" + rpc[pos].ToString("X2") + " is not supported");
+                pos += 1 + 2 + 5;
+                string value = Encoding.Unicode.GetString(rpc, pos + 2, U16(rpc, pos));
+                pos += 2 + U16(rpc, pos);
+                values.Add(value);
+                parameters[name] = value;
             }
-            if (procId != 10 || parameters.Count < 1)
+            Match match = Statement.Match(values[0]);
+            if (!match.Success)
+                throw new IOException("statement not served: " + values[0]);
+            if (Run(match.Groups[1].Value == "BACKUP", parameters[match.Groups[2].Value], parameters[match.Groups[3].Value], reply))
             {
-                reply.Message(TokenError, 2812, 62, 16, "Could not find stored procedure.");
-                reply.Done(TokenDoneProc, DoneError);
-                return;
-            }
-            Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            for (int i = 2; i < parameters.Count; i++)
-                values[parameters[i].Key] = parameters[i].Value;
-            if (!Run(parameters[0].Value, values, reply, TokenDoneProc))
-                return;
-            reply.Byte(TokenReturnStatus).Bytes(0, 0, 0, 0);
-            reply.Done(TokenDoneProc, 0);
-        }
-
-        /// <summary>
-        /// Reads one parameter value of a character type (NVARCHAR, NCHAR, VARCHAR, CHAR), the
-        /// types SqlClient sends for strings.
-        /// </summary>
-        private static string ReadValue(byte[] data, ref int pos)
-        {
-            byte type = data[pos];
-            if (type != 0xE7 && type != 0xEF && type != 0xA7 && type != 0xAF)
-                throw new IOException("parameter type 0x" + type.ToString("X2") + " is not supported");
-            Encoding encoding = type == 0xE7 || type == 0xEF ? Encoding.Unicode : Encoding.GetEncoding(28591);
-            int maxLength = U16(data, pos + 1);
-            pos += 1 + 2 + 5;
-            MemoryStream value = new MemoryStream();
-            if (maxLength == 0xFFFF)
-            {
-                ulong total = BitConverter.ToUInt64(data, pos);
-                pos += 8;
-                if (total == ulong.MaxValue)
-                    return null;
-                for (int chunk; (chunk = BitConverter.ToInt32(data, pos)) != 0; pos += 4 + chunk)
-                    value.Write(data, pos + 4, chunk);
-                pos += 4;
+                reply.Byte(TokenReturnStatus).Bytes(0, 0, 0, 0);
+                reply.Done(TokenDoneProc, 0);
             }
             else
             {
-                int length = U16(data, pos);
-                pos += 2;
-                if (length == 0xFFFF)
-                    return null;
-                value.Write(data, pos, length);
-                pos += length;
+                reply.Done(TokenDoneProc, DoneError);
             }
-            return encoding.GetString(value.ToArray());
         }
 
-        private const string OperandPattern = @"(@\w+|N?'(?:[^']|'')*'|\[[^\]]+\]|\w+)";
-        private static readonly Regex Backup = new Regex(@"^\s*BACKUP\s+DATABASE\s+" + OperandPattern + @"\s+TO\s+DISK\s*=\s*" + OperandPattern + @"\s*;?\s*$", RegexOptions.IgnoreCase);
-        private static readonly Regex Restore = new Regex(@"^\s*RESTORE\s+DATABASE\s+" + OperandPattern + @"\s+FROM\s+DISK\s*=\s*" + OperandPattern + @"\s+WITH\s+RECOVERY\s*;?\s*$", RegexOptions.IgnoreCase);
+        private static readonly Regex Statement = new Regex(@"^(BACKUP|RESTORE) DATABASE (@\w+) (?:TO|FROM) DISK = (@\w+)");
 
         /// <summary>
-        /// Runs a BACKUP or RESTORE statement. Errors go into reply with a closing DONE token, and
-        /// false is returned.
+        /// Backs up or restores a database by copying its file. Errors go into reply, and false
+        /// is returned.
         /// </summary>
-        private bool Run(string statement, Dictionary<string, string> values, Tokens reply, byte doneToken)
+        private bool Run(bool backup, string database, string file, Tokens reply)
         {
-            Match backup = Backup.Match(statement), restore = Restore.Match(statement);
-            Match match = backup.Success ? backup : restore;
-            string verb = backup.Success ? "BACKUP" : "RESTORE";
-            string database, file;
-            if (!match.Success)
+            string databaseFile = Path.Combine(dataFolder, database + ".mdf");
+            string backupFile = Path.IsPathRooted(file) ? file : Path.Combine(backupFolder, file);
+            if (backup && !File.Exists(databaseFile))
             {
-                reply.Message(TokenError, 102, 1, 15, "Incorrect syntax near '" + statement.Trim().Split(' ')[0] + "'.");
+                reply.Error(911, 11, 16, "Database '" + database + "' does not exist. Make sure that the name is entered correctly.");
             }
-            else if (Operand(match.Groups[1].Value, values, reply, out database) && Operand(match.Groups[2].Value, values, reply, out file))
+            else if (!backup && !File.Exists(backupFile))
             {
-                string databaseFile = Path.Combine(dataFolder, database + ".mdf");
-                string backupFile = Path.IsPathRooted(file) ? file : Path.Combine(backupFolder, file);
-                if (backup.Success && !File.Exists(databaseFile))
-                {
-                    reply.Message(TokenError, 911, 11, 16, "Database '" + database + "' does not exist. Make sure that the name is entered correctly.");
-                }
-                else if (!backup.Success && !File.Exists(backupFile))
-                {
-                    reply.Message(TokenError, 3201, 2, 16, "Cannot open backup device '" + backupFile + "'. Operating system error 2(The system cannot find the file specified.).");
-                }
-                else
-                {
-                    try
-                    {
-                        if (backup.Success)
-                            File.Copy(databaseFile, backupFile, true);
-                        else
-                            File.Copy(backupFile, databaseFile, true);
-                        long pages = (new FileInfo(databaseFile).Length + 8191) / 8192;
-                        reply.Message(TokenInfo, 3014, 1, 0, verb + " DATABASE successfully processed " + pages + " pages.");
-                        return true;
-                    }
-                    catch (Exception e)
-                    {
-                        reply.Message(TokenError, 3201, 1, 16, "Cannot open backup device '" + backupFile + "'. Operating system error (" + e.Message + ").");
-                    }
-                }
-                reply.Message(TokenError, 3013, 1, 16, verb + " DATABASE is terminating abnormally.");
+                reply.Error(3201, 2, 16, "Cannot open backup device '" + backupFile + "'. Operating system error 2(The system cannot find the file specified.).");
             }
-            reply.Done(doneToken, DoneError);
-            return false;
-        }
-
-        private static bool Operand(string operand, Dictionary<string, string> values, Tokens reply, out string value)
-        {
-            if (operand.StartsWith("@"))
+            else
             {
-                if (values.TryGetValue(operand, out value))
+                try
+                {
+                    if (backup)
+                        File.Copy(databaseFile, backupFile, true);
+                    else
+                        File.Copy(backupFile, databaseFile, true);
                     return true;
-                reply.Message(TokenError, 137, 2, 15, "Must declare the scalar variable \"" + operand + "\".");
-                return false;
+                }
+                catch (Exception e)
+                {
+                    reply.Error(3201, 1, 16, "Cannot open backup device '" + backupFile + "'. Operating system error (" + e.Message + ").");
+                }
             }
-            value = operand.TrimStart('N').Trim('\'', '[', ']').Replace("''", "'");
-            return true;
+            reply.Error(3013, 1, 16, (backup ? "BACKUP" : "RESTORE") + " DATABASE is terminating abnormally.");
+            return false;
         }
 
         /// <summary>Builds the tokens of one reply message.</summary>
@@ -341,11 +273,11 @@ namespace SqlServerStandIn
                 Byte(TokenEnvChange).UShort(3 + (newValue.Length + oldValue.Length) * 2).Byte(type).BVarChar(newValue).BVarChar(oldValue);
             }
 
-            /// <summary>An ERROR or INFO token.</summary>
-            public void Message(byte token, int number, byte state, byte severity, string text)
+            /// <summary>An ERROR token.</summary>
+            public void Error(int number, byte state, byte severity, string text)
             {
                 string server = Environment.MachineName;
-                Byte(token).UShort(4 + 1 + 1 + 2 + text.Length * 2 + 1 + server.Length * 2 + 1 + 4);
+                Byte(TokenError).UShort(4 + 1 + 1 + 2 + text.Length * 2 + 1 + server.Length * 2 + 1 + 4);
                 Int(number).Byte(state).Byte(severity).UsVarChar(text).BVarChar(server).BVarChar(string.Empty).Int(1);
             }
 
