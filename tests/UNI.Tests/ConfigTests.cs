@@ -74,6 +74,16 @@ namespace UNI.Tests
                 Assert.Equal("/opt/lohn/LOHN.exe", Find<TextBox>(form, "tpLohn", "tbProgPath").Text);
                 Assert.Equal("/srv/lohn", main.getInstance().LoadConfigLohn().Database_Path);
             }
+            File.WriteAllText(Path.Combine(dir, "Config", "cfg_Kasse.xml"), "<cfg_Kasse><cfg_Version>eins</cfg_Version></cfg_Kasse>");
+            ClosingMessageBoxes(() =>
+            {
+                using (Form form = Open())
+                {
+                    Find<TextBox>(form, "tpKasse", "tbProgPath").Text = "/opt/neu/Kasse.exe";
+                    Save(form);
+                }
+            });
+            Assert.Equal("/opt/neu/Kasse.exe", main.getInstance().LoadConfigKasse().Program_Path);
         }
 
         [Fact]

@@ -62,7 +62,7 @@ namespace UNI_Config.GUI
         {
             if (loading)
                 return;
-            if (Config == null) Config = new cfg_Kasse();
+            if (Config == null) config = new cfg_Kasse();
 
             Config.Program_Path = this.tbProgPath.Text;
             Config.Database_Path = this.tbDbPath.Text;
