@@ -52,7 +52,7 @@ namespace ultramarinview
             if (args.Length >= 1 && System.IO.File.Exists(args[0]))
             {
                 LocalLogger.log("Found valid file path as first command line argument: "+args[0]);
-                pathOfXMLFile_forSAXONWarmUp = args[0];
+                pathOfXMLFile_forSAXONWarmUp = Path.GetFullPath(args[0]);
                 //display file
                 fileManager.displayFile(pathOfXMLFile_forSAXONWarmUp);
             }
