@@ -191,7 +191,7 @@ namespace SqlServerStandIn
             if (U16(rpc, pos) != 0xFFFF || U16(rpc, pos + 2) != 10)
                 throw new IOException("only sp_executesql is served");
             pos += 6;
-            List<string> values = new List<string>();
+            string statement = null;
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             while (pos < rpc.Length)
             {
@@ -200,14 +200,15 @@ namespace SqlServerStandIn
                 if (rpc[pos] != 0xE7)
                     throw new IOException("parameter type 0x" + rpc[pos].ToString("X2") + " is not supported");
                 pos += 1 + 2 + 5;
-                string value = Encoding.Unicode.GetString(rpc, pos + 2, U16(rpc, pos));
-                pos += 2 + U16(rpc, pos);
-                values.Add(value);
+                int length = U16(rpc, pos);
+                string value = Encoding.Unicode.GetString(rpc, pos + 2, length);
+                pos += 2 + length;
+                statement = statement ?? value;
                 parameters[name] = value;
             }
-            Match match = Statement.Match(values[0]);
+            Match match = Statement.Match(statement);
             if (!match.Success)
-                throw new IOException("statement not served: " + values[0]);
+                throw new IOException("statement not served: " + statement);
             if (Run(match.Groups[1].Value == "BACKUP", parameters[match.Groups[2].Value], parameters[match.Groups[3].Value], reply))
             {
                 reply.Byte(TokenReturnStatus).Bytes(0, 0, 0, 0);
