@@ -108,8 +108,8 @@ namespace UNISQLTools
                 // text, so their values never become part of the SQL statement.
                 string strSql = "BACKUP DATABASE @DbName TO DISK = @BackupFile";
                 using (var conn = CreateConnection(ServerInstanz, Port, Username, Passwort))
+                using (SqlCommand cmd = new SqlCommand(strSql, conn))
                 {
-                    SqlCommand cmd = new SqlCommand(strSql, conn);
                     cmd.Parameters.AddWithValue("@DbName", DbName);
                     cmd.Parameters.AddWithValue("@BackupFile", bkFileName);
                     cmd.ExecuteNonQuery();
@@ -153,8 +153,8 @@ namespace UNISQLTools
                 // backups can be applied to it.
                 string strSql = "RESTORE DATABASE @DbName FROM DISK = @BackupFile WITH RECOVERY";
                 using (var conn = CreateConnection(ServerInstanz, Port, Username, Passwort))
+                using (SqlCommand cmd = new SqlCommand(strSql, conn))
                 {
-                    SqlCommand cmd = new SqlCommand(strSql, conn);
                     cmd.Parameters.AddWithValue("@DbName", DbName);
                     cmd.Parameters.AddWithValue("@BackupFile", BackupFileName);
                     cmd.ExecuteNonQuery();
