@@ -22,7 +22,10 @@ namespace ultramarinview
         public EarlyFileEvaluator(String pFilePath)
         {
             this.parseFileAsXMLToCheckXml(pFilePath);
-            this.evaluate(File.OpenRead(pFilePath));
+            using (Stream fileStream = File.OpenRead(pFilePath))
+            {
+                this.evaluate(fileStream);
+            }
         }
 
         // Constructor applied to FileStream of XML input file.
@@ -43,7 +46,10 @@ namespace ultramarinview
                 try
                 {
                     System.IO.Stream file = Assembly.GetExecutingAssembly().GetManifestResourceStream("ultramarinview.Resources.first-xsl-ubl-invoice-xr.xsl");
-                    this.m_MemStream = this.doStreamBasedFirstXSLT(pFileStream, new System.IO.StreamReader(file));
+                    using (System.IO.StreamReader reader = new System.IO.StreamReader(file))
+                    {
+                        this.m_MemStream = this.doStreamBasedFirstXSLT(pFileStream, reader);
+                    }
                     this.couldBeXRechnung = true;
                 }
                 catch (Exception e)
@@ -58,7 +64,10 @@ namespace ultramarinview
                 try
                 {
                     System.IO.Stream file = Assembly.GetExecutingAssembly().GetManifestResourceStream("ultramarinview.Resources.first-xsl-cii-xr.xsl");
-                    this.m_MemStream = this.doStreamBasedFirstXSLT(pFileStream, new System.IO.StreamReader(file));
+                    using (System.IO.StreamReader reader = new System.IO.StreamReader(file))
+                    {
+                        this.m_MemStream = this.doStreamBasedFirstXSLT(pFileStream, reader);
+                    }
                     this.couldBeXRechnung = true;
                 }
                 catch (Exception e)

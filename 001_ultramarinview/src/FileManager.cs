@@ -183,11 +183,11 @@ namespace ultramarinview
                 {
                     if (FirstEval.isFileSupposedCIIinvoice() || FirstEval.isFileSupposedUBLinvoice())
                     {
-                        this.displayError(FileManager.FILE_IS_XML_BUT_NO_UBL_OR_CII_INVOICE);
+                        this.displayError(FileManager.FILE_IS_UBL_OR_CII_BUT_NO_XRECHNUNG);
                     }
                     else
                     {
-                        this.displayError(FileManager.FILE_IS_UBL_OR_CII_BUT_NO_XRECHNUNG);
+                        this.displayError(FileManager.FILE_IS_XML_BUT_NO_UBL_OR_CII_INVOICE);
                     }
                 }
             }

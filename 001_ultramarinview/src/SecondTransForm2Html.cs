@@ -49,7 +49,10 @@ namespace ultramarinview
             var secondSheet = ultramarinview.Properties.Resources.intermediate_xsl_2_html_late_substitution;
             System.IO.Stream file = thisExe.GetManifestResourceStream("ultramarinview.Resources.intermediate-xsl-2-html-late-substitution.xsl");
             var resources = thisExe.GetManifestResourceNames();
-            this.m_OutputStream = this.doStreamBasedSecondXSLT(IntermediateXML, new System.IO.StreamReader(file));
+            using (System.IO.StreamReader reader = new System.IO.StreamReader(file))
+            {
+                this.m_OutputStream = this.doStreamBasedSecondXSLT(IntermediateXML, reader);
+            }
         }
         
         private MemoryStream doStreamBasedSecondXSLT(Stream IntermediateInputStream, System.IO.StreamReader transformatorXsl)

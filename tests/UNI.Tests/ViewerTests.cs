@@ -58,6 +58,8 @@ namespace UNI.Tests
         public void UblInvoiceBecomesHtmlWithStylesInlined()
         {
             var eval = new EarlyFileEvaluator(Write("a.xml", Ubl));
+            // The viewer holds the file no longer, so it can be written again.
+            Write("a.xml", Cii);
             Assert.True(eval.isFileSupposedUBLinvoice());
             Assert.True(eval.isFileSupposedxRechnung());
             string html = Html(eval);
