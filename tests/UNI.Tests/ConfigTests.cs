@@ -90,6 +90,7 @@ namespace UNI.Tests
         public void SharedFolderPagesTakeOnlyExistingFolders()
         {
             string existing = Path.Combine(dir, "share");
+            string missing = Path.Combine(dir, "missing");
             Directory.CreateDirectory(existing);
             using (Form form = Open())
             {
@@ -97,13 +98,19 @@ namespace UNI.Tests
                 {
                     Find<TextBox>(form, tab, "txtShareFolder").Text = existing;
                     Save(form);
-                    Find<TextBox>(form, tab, "txtShareFolder").Text = Path.Combine(dir, "missing");
+                    Find<TextBox>(form, tab, "txtShareFolder").Text = missing;
                     Save(form);
                     Assert.Equal("Der eingegebene Ordner ist nicht verfügbar", Error(form.Controls.Find(tab, true)[0], "ep", "btnSelectShareFolder"));
                 }
+                Assert.Equal(existing, main.getInstance().LoadConfigShare().RootPath);
+                Assert.Equal(existing, main.getInstance().LoadConfigShare2().RootPath);
+
+                // The rejected edit stays unsaved, so once the folder exists the next save takes it.
+                Directory.CreateDirectory(missing);
+                Save(form);
             }
-            Assert.Equal(existing, main.getInstance().LoadConfigShare().RootPath);
-            Assert.Equal(existing, main.getInstance().LoadConfigShare2().RootPath);
+            Assert.Equal(missing, main.getInstance().LoadConfigShare().RootPath);
+            Assert.Equal(missing, main.getInstance().LoadConfigShare2().RootPath);
         }
 
         [Fact]

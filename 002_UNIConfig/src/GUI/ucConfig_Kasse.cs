@@ -51,7 +51,7 @@ namespace UNI_Config.GUI
             this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
             this.UpdateStyles();
             // no code if design mode:
-            if (this.DesignMode)
+            if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 return;
             // Constructing the page reads the stored settings through main.
             this.Init();
@@ -151,7 +151,7 @@ namespace UNI_Config.GUI
                 // page changed.
                 tbProgPath.Text = ofd.FileName;
             }
-
+            ofd.Dispose();
         }
 
         private void btnDatenpfad_Browse_Click(object sender, EventArgs e)
@@ -164,6 +164,7 @@ namespace UNI_Config.GUI
             {
                 tbDbPath.Text = ofd.FileName;
             }
+            ofd.Dispose();
         }
 
         /// <summary> 

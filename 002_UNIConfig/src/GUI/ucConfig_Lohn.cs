@@ -48,7 +48,7 @@ namespace UNI_Config.GUI
         /// Hides Control.DesignMode. It is true only when the hosting process is named devenv, so
         /// it does not depend on the control's site.
         /// </summary>
-        public bool DesignMode { get { return (System.Diagnostics.Process.GetCurrentProcess().ProcessName == "devenv"); } }
+        public bool DesignMode { get { using (var process = System.Diagnostics.Process.GetCurrentProcess()) return (process.ProcessName == "devenv"); } }
 
         private void ApplytoObject()
         {
@@ -154,6 +154,7 @@ namespace UNI_Config.GUI
             {
                 tbProgPath.Text = ofd.FileName;
             }
+            ofd.Dispose();
         }
 
         #region Code für Component Designer

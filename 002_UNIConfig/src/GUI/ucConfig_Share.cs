@@ -111,8 +111,7 @@ namespace UNI_Config.GUI
         private void ApplytoObject()
         {
             if (loading) return;
-            // If the folder is missing, Config keeps its previous RootPath, and SaveConfig stores
-            // that value.
+            // If the folder is missing, Config keeps its previous RootPath.
             if (!validate()) return;
 
             if (Config == null) Config = new cfg_Share();
@@ -142,6 +141,8 @@ namespace UNI_Config.GUI
             try
             {
                 this.ApplytoObject();
+                // A missing folder is not saved, and the page stays changed.
+                if (!validate()) return;
                 main.getInstance().SaveConfigShare(Config);
                 WasChanged = false;
             }

@@ -152,8 +152,8 @@ namespace UNI_Config.GUI
             try
             {
                 this.ApplytoObject();
-                // Config is whatever ApplytoObject left, which is the previous value if validation
-                // failed.
+                // A missing folder is not saved, and the page stays changed.
+                if (!validate()) return;
                 main.getInstance().SaveConfigShare2(Config);
                 // Reached only when the save did not throw, so a failed save leaves WasChanged
                 // set.

@@ -32,7 +32,7 @@ namespace UNI_Config.GUI
         {
             // Component.DesignMode is not set yet inside a constructor, so this checks the process
             // name instead and hides the inherited member.
-            get { return Process.GetCurrentProcess().ProcessName == "devenv"; }
+            get { using (Process process = Process.GetCurrentProcess()) return process.ProcessName == "devenv"; }
         }
 
 

@@ -85,7 +85,7 @@ namespace UNI_Config.GUI
             if (isSuccess)
                 MessageBox.Show("Wert :'" + this.tbRegValue.Text + "' " + Environment.NewLine + "für:" + Environment.NewLine + "'" + key + "'" + Environment.NewLine + "wurde erfolgreich gespeichert");
             else
-                MessageBox.Show("Wert :'" + this.tbRegValue.Text + "könnte nicht gespeichert werden:" + Environment.NewLine + exception.Message);
+                MessageBox.Show("Wert :'" + this.tbRegValue.Text + "könnte nicht gespeichert werden:" + Environment.NewLine + (exception != null ? exception.Message : string.Empty));
 
         }
 
@@ -128,7 +128,7 @@ namespace UNI_Config.GUI
 
         private void cbRegRootKey_TextChanged(object sender, EventArgs e)
         {
-            if (!this.ValidateSelectedRegistryOptions())
+            if (this.ValidateSelectedRegistryOptions())
                 RegReadValue();
         }
 
