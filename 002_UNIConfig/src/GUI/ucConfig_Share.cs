@@ -64,6 +64,7 @@ namespace UNI_Config.GUI
                     WasChanged = true;
                 }
             }
+            fbd.Dispose();
         }
 
         /// <summary>

@@ -61,6 +61,7 @@ namespace UNI_Config.GUI
                 this.txtShareFolder.Text = folderDia.SelectedPath;
                 this.WasChanged = true;
             }
+            folderDia.Dispose();
         }
 
         private void txtShareFolder_TextChanged(object sender, EventArgs e)
