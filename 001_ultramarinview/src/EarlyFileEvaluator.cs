@@ -89,7 +89,7 @@ namespace ultramarinview
             Processor processor = new Processor();
 
             XsltExecutable transformator = processor.NewXsltCompiler().Compile(transformatorXsl);
-            Xslt30Transformer xsltTransformer = (transformator).Load30();
+            Xslt30Transformer xsltTransformer = transformator.Load30();
             Serializer serializer = processor.NewSerializer(intermediateXML);
             xsltTransformer.ApplyTemplates(inputStream, serializer);
             return intermediateXML;

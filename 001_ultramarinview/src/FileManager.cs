@@ -157,7 +157,6 @@ namespace ultramarinview
                 this.m_GuiForm.setFileStatusBottomLabelText(m_WorkingDirFilePath);
             }
 
-            var firstSheetFromExe = ultramarinview.Properties.Resources.first_xsl_cii_xr;
             FirstEval = new EarlyFileEvaluator(FilePath); // do the early evaluation of the file
             if (FirstEval.isFileSupposedxRechnung())
             {

@@ -42,7 +42,7 @@ namespace ultramarinview
             mainForm.setFileManager(fileManager);
 
 
-            mainForm.Text = "Ultramarin eRechnung viewer 1.1";
+            mainForm.Text = FileManager.ApplicationNameDisplayedInFormTitle;
             LocalLogger.log("WebBrowser version: " + mainForm.getWebBrowser().Version);
             // Hooked before any file is shown, so that navigations caused by dropping a file on
             // the browser are caught by the file manager.

@@ -46,9 +46,7 @@ namespace ultramarinview
         public SecondTransForm2Html(MemoryStream IntermediateXML)
         {
             System.Reflection.Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
-            var secondSheet = ultramarinview.Properties.Resources.intermediate_xsl_2_html_late_substitution;
             System.IO.Stream file = thisExe.GetManifestResourceStream("ultramarinview.Resources.intermediate-xsl-2-html-late-substitution.xsl");
-            var resources = thisExe.GetManifestResourceNames();
             using (System.IO.StreamReader reader = new System.IO.StreamReader(file))
             {
                 this.m_OutputStream = this.doStreamBasedSecondXSLT(IntermediateXML, reader);
@@ -60,7 +58,7 @@ namespace ultramarinview
             MemoryStream htmlOutputStream = new MemoryStream();
             Processor processor = new Processor();
             XsltExecutable transformator = processor.NewXsltCompiler().Compile(transformatorXsl);
-            Xslt30Transformer xsltTransformer = (transformator).Load30();
+            Xslt30Transformer xsltTransformer = transformator.Load30();
             Serializer serializer = processor.NewSerializer(htmlOutputStream);
             IntermediateInputStream.Seek(0, System.IO.SeekOrigin.Begin);
             xsltTransformer.ApplyTemplates(IntermediateInputStream, serializer);
@@ -73,7 +71,7 @@ namespace ultramarinview
             MemoryStream htmlOutputStream = new MemoryStream();
             Processor processor = new Processor();
             XsltExecutable transformator = processor.NewXsltCompiler().Compile(new Uri(transformatorFile.FullName));
-            Xslt30Transformer xsltTransformer = (transformator).Load30();
+            Xslt30Transformer xsltTransformer = transformator.Load30();
             Serializer serializer = processor.NewSerializer(htmlOutputStream);
             IntermediateInputStream.Seek(0, System.IO.SeekOrigin.Begin);
             xsltTransformer.ApplyTemplates(IntermediateInputStream, serializer);
