@@ -123,9 +123,9 @@ namespace UNI_Config.GUI
         }
 
         /// <summary>
-        /// Shared by both text boxes despite its name.
+        /// Shared TextChanged handler for both path text boxes.
         /// </summary>
-        private void tbProgPath_TextChanged(object sender, System.EventArgs e)
+        private void textChanged(object sender, System.EventArgs e)
         {
             this.ApplytoObject();
             WasChanged = true;
@@ -215,7 +215,7 @@ namespace UNI_Config.GUI
             this.tbProgPath.Name = "tbProgPath";
             this.tbProgPath.Size = new System.Drawing.Size(284, 20);
             this.tbProgPath.TabIndex = 34;
-            this.tbProgPath.TextChanged += new System.EventHandler(this.tbProgPath_TextChanged);
+            this.tbProgPath.TextChanged += new System.EventHandler(this.textChanged);
             // 
             // lblProgPath
             // 
@@ -237,7 +237,7 @@ namespace UNI_Config.GUI
             this.tbDbPath.Name = "tbDbPath";
             this.tbDbPath.Size = new System.Drawing.Size(284, 20);
             this.tbDbPath.TabIndex = 31;
-            this.tbDbPath.TextChanged += new System.EventHandler(this.tbProgPath_TextChanged);
+            this.tbDbPath.TextChanged += new System.EventHandler(this.textChanged);
             // 
             // lblDBPath
             // 
