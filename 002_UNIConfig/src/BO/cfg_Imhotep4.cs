@@ -22,9 +22,9 @@ namespace UNI_Config.BO
                 cfgDatabase = new cfg_Database();
                 cfgDatabase.User = "";
                 cfgDatabase.Password = string.Empty;
-                // (char)92 is a backslash, so this builds a full HKEY_LOCAL_MACHINE key path. The
-                // cast assumes the value is a string or null.
-                cfgDatabase.Database_Path = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + (char)92 + "SOFTWARE" + (char)92 + "blue:solution" + (char)92 + "HANDWERK" + (char)92 + "2.1" + (char)92 + "Konstanten", "LAUFWERK");
+                // This builds a full HKEY_LOCAL_MACHINE key path. The cast assumes the value is a
+                // string or null.
+                cfgDatabase.Database_Path = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + '\\' + "SOFTWARE" + '\\' + "blue:solution" + '\\' + "HANDWERK" + '\\' + "2.1" + '\\' + "Konstanten", "LAUFWERK");
             }
         }
     }

@@ -23,9 +23,9 @@ namespace UNI_Config.BO
                 cfgDatabase.User = "AdsSys";
                 cfgDatabase.Password = string.Empty;
                 // This key has no version segment, unlike the key that cfg_Imhotep4 reads.
-                cfgDatabase.Database_Path = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + (char)92 + "SOFTWARE" + (char)92 + "blue:solution" + (char)92 + "HANDWERK" + (char)92 + "Konstanten", "LAUFWERK");
+                cfgDatabase.Database_Path = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + '\\' + "SOFTWARE" + '\\' + "blue:solution" + '\\' + "HANDWERK" + '\\' + "Konstanten", "LAUFWERK");
                 // The VERSION value is read into a local variable and is never stored.
-                var tmpVersion = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + (char)92 + "SOFTWARE" + (char)92 + "blue:solution" + (char)92 + "HANDWERK" + (char)92 + "Konstanten", "VERSION");
+                var tmpVersion = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + '\\' + "SOFTWARE" + '\\' + "blue:solution" + '\\' + "HANDWERK" + '\\' + "Konstanten", "VERSION");
             }
         }
     }

@@ -22,9 +22,9 @@ namespace UNI_Config.BO
                 cfgDatabase = new cfg_Database();
                 cfgDatabase.User = "AdsSys";
                 cfgDatabase.Password = "<ads-password>";
-                cfgDatabase.Database_Path = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + (char)92 + "SOFTWARE" + (char)92 + "bluesolution software GmbH" + (char)92 + "TopKontor Handwerk", "DataFolder");
+                cfgDatabase.Database_Path = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + '\\' + "SOFTWARE" + '\\' + "bluesolution software GmbH" + '\\' + "TopKontor Handwerk", "DataFolder");
                 // The Version value is read into a local variable and is never stored.
-                var tmpVersion = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + (char)92 + "SOFTWARE" + (char)92 + "bluesolution software GmbH" + (char)92 + "TopKontor Handwerk", "Version");
+                var tmpVersion = (string)RegistryUtils.Get_Registry_Value(Registry.LocalMachine.Name + '\\' + "SOFTWARE" + '\\' + "bluesolution software GmbH" + '\\' + "TopKontor Handwerk", "Version");
             }
         }
     }
