@@ -14,7 +14,6 @@ namespace UNISQLTools
         /// </summary>
         public UNIBackupSQL()
         {
-            ;
         }
         /// <summary>
         /// Verbindungsaufbau
@@ -124,7 +123,7 @@ namespace UNISQLTools
         }
         public Boolean RestoreDatabase(string BackupFileName)
         {
-            const Boolean ret = false;
+            Boolean ret = false;
             // Without a stored configuration no restore is attempted and false is returned.
             UNI_Config.BO.cfg_Fibu cfg = UNI_Config.main.getInstance().LoadConfigFibu();
             if (cfg != null)
